@@ -151,7 +151,7 @@ public class Net : Photon.PunBehaviour {
 
 	const byte EvMatchStart = 0;
 	const byte EvMatchSync = 1;
-	const byte EvMatchRespawnPlayer = 2;
+	public const byte EvMatchRespawnPlayer = 2;
 
 	public void OnEvent(byte eCode, object content, int senderId) {
 		switch (eCode) {
@@ -213,7 +213,7 @@ public class Net : Photon.PunBehaviour {
 		if (matchStarted) {
 			matchTime -= UnityEngine.Time.deltaTime;
 			float matchTimeMinutes = Mathf.Floor(matchTime / 60f);
-			float matchTimeSeconds = Mathf.RoundToInt(matchTime % 60f);
+			float matchTimeSeconds = Mathf.FloorToInt(matchTime % 60f);
 
 			if (PhotonNetwork.isMasterClient) {
 				matchTimeSyncTimer += UnityEngine.Time.deltaTime;

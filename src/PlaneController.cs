@@ -396,7 +396,7 @@ public class PlaneController : Photon.PunBehaviour
     }
 
     public PlaneController hitter;
-    public int lastDamagerId = -100;
+    public int lastDamagerId = -1;
 
     [PunRPC]
     public void GetDamage(int dmg, int damagerId)

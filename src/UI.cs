@@ -236,8 +236,7 @@ public class UI : MonoBehaviour {
 		LeaderboardSlotBehaviour lb = newSlot.slotActor.GetComponent<LeaderboardSlotBehaviour>();
 		lb.slot = newSlot;
 
-		// The label joins "#1" with the spot, so a spot of 10 reads "#110".
-		lb.text.text = "#1" + newSlot.spot;
+		lb.text.text = "#" + newSlot.spot;
 
 		//if player.NickName is nothing, then they didn't set a name. Players without a name become "Guest 454" with a random number.
 		if (newSlot.owner.NickName.Length == 0) {
@@ -254,6 +253,12 @@ public class UI : MonoBehaviour {
 			lb.text.text += "(" + ((int)newSlot.owner.CustomProperties["kills"]) + " kills)";
 		}
 		Game.instance.ui.LbSlots.Add(newSlot);
+	}
+
+	//Switch the game's audio on or off, the menu's sound button
+	public void ToggleSound() {
+		Game.instance.SoundOn = !Game.instance.SoundOn;
+		SoundOnOff.sprite = Game.instance.SoundOn ? SoundOn : SoundOff;
 	}
 
 	//Adds an indicator on the radar pointing to an enemy

@@ -1,0 +1,3 @@
+//Flashes the red overlay when the player's plane is hit, as HitMark does.
+public class DamageScreen : HitMark {
+}
