@@ -99,7 +99,7 @@ public class PhotonStream {
 
 public static class PhotonNetwork {
 	public static PhotonPlayer player;
-	public static PhotonPlayer masterClient;
+	internal static PhotonPlayer masterClient;
 	public static Room room;
 	public static EventCallback OnEventCall;
 	internal static List<PhotonPlayer> players = new List<PhotonPlayer>();

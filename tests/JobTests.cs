@@ -171,11 +171,11 @@ public class JobTests {
 	public void BulletsDamageAnotherPlaneAndFlashTheMarks() {
 		PlaneController me = Play(), target = Ai(0);
 		Place(me, new Vector3(0, 1500, 0), new Vector3(0, 0, 1));
-		Place(target, new Vector3(0, 1500, 120), new Vector3(0, 0, 1));
+		Place(target, new Vector3(0, 1500, 40), new Vector3(0, 0, 1));
 		PlayerLoop.Frame();
 		Input.mouseButton = true;
 		PlayerLoop.Run(0.5f);
-		Assert.True(target.health < 100);
+		Assert.True(target.health < 77);
 		Assert.True(ui.hitMarkScript.image.color.a > 0f);
 		Assert.Equal(100, me.health);
 		me.photonView.RPC("GetDamage", PhotonTargets.All, 10, target.player.ID);
