@@ -131,7 +131,7 @@ public static class Scene {
 		plane.AddComponent<PhotonView>();
 		PlaneController pc = plane.AddComponent<PlaneController>();
 		pc.health = 100;
-		pc.maxForwardsVelocity = 60f;
+		pc.maxForwardsVelocity = 40f;
 		pc.MouseMask = 1 << MousePlaneLayer;
 		pc.waterMask = 1 << WaterLayer;
 		pc.MousePlane = Make("MousePlane", plane.transform, new Vector3(0, 0, 100));
@@ -147,7 +147,7 @@ public static class Scene {
 		pc.combatSystem = plane.AddComponent<CombatSystem>();
 		pc.wp = plane.AddComponent<WaypointController>();
 		pc.ai = plane.AddComponent<AIController>();
-		Box(Make("Hitbox", plane.transform, new Vector3()), new Vector3(16, 16, 16), true);
+		Box(Make("Hitbox", plane.transform, new Vector3()), new Vector3(24, 24, 24), true);
 		GameObject awareness = Make("AwarenessTrigger", plane.transform, new Vector3());
 		awareness.layer = AwarenessLayer;
 		Box(awareness, new Vector3(300, 300, 300), true);

@@ -156,6 +156,18 @@ public class JobTests {
 	}
 
 	[Fact]
+	public void AIPlaneAloneFliesToWaypoints() {
+		PlaneController ai = Ai(0);
+		Place(ai, new Vector3(0, 5000, 0), new Vector3(1, 0, 0));
+		Transform waypoint = ai.wp.CurWaypoint;
+		PlayerLoop.Run(2f);
+		Assert.True(Vector3.Dot(ai.transform.forward, (waypoint.position - ai.transform.position).normalized) > 0.5f);
+		ai.transform.position = waypoint.position;
+		PlayerLoop.Frame();
+		Assert.NotSame(waypoint, ai.wp.CurWaypoint);
+	}
+
+	[Fact]
 	public void AIPlaneTurnsToWhoeverHitIt() {
 		PlaneController ai = Ai(0), near = Ai(1), hitter = Ai(2);
 		Place(ai, new Vector3(0, 1500, 0), Vector3.one);
@@ -199,6 +211,7 @@ public class JobTests {
 		int health = target.health;
 		Assert.True(health < 100);
 		Assert.False(bullet.activeSelf);
+		PlayerLoop.Frame();
 		bullet.SetActive(true);
 		bullet.transform.position = target.transform.position - new Vector3(0, 0, 4);
 		PlayerLoop.Frame();
@@ -249,7 +262,7 @@ public class JobTests {
 	[Fact]
 	public void MountainsWaterAndOtherPlanesKill() {
 		PlaneController me = Play(), low = Ai(1), a = Ai(2), b = Ai(3);
-		Place(me, new Vector3(700, 0, 0), new Vector3(1, 0, 0));
+		Place(me, new Vector3(720, 0, 0), new Vector3(1, 0, 0));
 		Place(low, new Vector3(0, -101, 0), Vector3.down);
 		Place(a, new Vector3(0, 1500, 0), Vector3.one);
 		Place(b, new Vector3(0, 1500, 2), Vector3.one);
