@@ -78,7 +78,8 @@ public class PhotonView : MonoBehaviour {
 	//Runs the [PunRPC] method of that name on this object, at once
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters) {
 		foreach (MonoBehaviour b in gameObject.components.OfType<MonoBehaviour>().ToList()) {
-			if (b.GetType().GetMethod(methodName) != null && b.GetType().GetMethod(methodName).IsDefined(typeof(PunRPC), true)) PlayerLoop.Send(b, methodName, parameters);
+			System.Reflection.MethodInfo method = b.GetType().GetMethod(methodName);
+			if (method != null && method.IsDefined(typeof(PunRPC), true)) PlayerLoop.Send(b, methodName, parameters);
 		}
 	}
 }
