@@ -139,7 +139,7 @@ public class Net : Photon.PunBehaviour {
 	}
 
 	private void OnApplicationPause(bool pause) {
-		if (PhotonNetwork.isMasterClient) {
+		if (pause && PhotonNetwork.isMasterClient) {
 			var otherPlrs = PhotonNetwork.playerList.ToList();
 			otherPlrs.RemoveAll (p => p.IsMasterClient);
 			if (otherPlrs.Count > 0) {

@@ -117,7 +117,7 @@ public class PlaneController : Photon.PunBehaviour
         if (!isAI)
         {
             playerName = photonView.owner.NickName;
-            kills = (int)photonView.owner.CustomProperties["kills"];
+            kills = Game.GetKills(photonView.owner);
 
             if (Game.instance.Winner == photonView.owner)
             {
@@ -543,7 +543,7 @@ public class PlaneController : Photon.PunBehaviour
     {
         if (other.collider.name.Contains("mountain"))
         {
-            if (!isAI)
+            if (!isAI && photonView.isMine)
             {
                 Game.instance.ui.ShowKilled(null);
             }

@@ -118,6 +118,12 @@ public class JobTests {
 		game.net.SpawnMyActor();
 		Assert.Contains("Can't spawn player actor: actor already exists.", log.ToString());
 		Assert.Same(me, game.net.MyController);
+		//A press before the first match, when the player has no kills yet
+		Scene.Load();
+		PlayerLoop.Run(0.5f);
+		Game.instance.net.SpawnMyActor();
+		PlayerLoop.Frame();
+		Assert.Contains(Game.instance.net.MyController, Game.instance.Actors);
 	}
 
 	[Fact]
@@ -266,6 +272,11 @@ public class JobTests {
 		Place(low, new Vector3(0, -101, 0), Vector3.down);
 		Place(a, new Vector3(0, 1500, 0), Vector3.one);
 		Place(b, new Vector3(0, 1500, 2), Vector3.one);
+		//Another player's plane that hits a mountain doesn't kill this player
+		PhotonServer.Join("Bob");
+		PhotonNetwork.Instantiate("PlaneController", new Vector3(0, 0, 1000), Quaternion.identity, 0).GetComponent<PhotonView>().owner = PhotonNetwork.playerList[1];
+		PlayerLoop.Frame();
+		Assert.Equal("ingame", ui.curScreen);
 		PlayerLoop.Run(1.5f);
 		Assert.Equal("You crashed!", ui.KilledInfoText.text);
 		Assert.True(me == null && low == null && a == null && b == null);
