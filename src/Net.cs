@@ -35,10 +35,10 @@ public class Net : Photon.PunBehaviour {
 			for (int i = 0; i < 4; i++) {
 				ExitGames.Client.Photon.Hashtable hash = new ExitGames.Client.Photon.Hashtable ();
 				hash.Add ("kills", 0);
-				var fakeRtP = new PhotonPlayer(true, -100 - i, hash);
-				fakeRtP.NickName = "Guest " + UnityEngine.Random.Range(1, 999);
-				Game.instance.fakePlayers.Add (fakeRtP);
-				Game.instance.ui.AddLeaderboardSlotForPhotonPlayer (fakeRtP);
+				var fakePlayer = new PhotonPlayer(true, -100 - i, hash);
+				fakePlayer.NickName = "Guest " + UnityEngine.Random.Range(1, 999);
+				Game.instance.fakePlayers.Add (fakePlayer);
+				Game.instance.ui.AddLeaderboardSlotForPhotonPlayer (fakePlayer);
 			}
 			isFirstConnect = false;
 		}
