@@ -198,7 +198,7 @@ public class Net : Photon.PunBehaviour {
 			//spawn player controller
 			int rndSpawnPoint = UnityEngine.Random.Range(0, Game.instance.SpawnPoints.Count);
 			Vector3 spawnPos = Game.instance.SpawnPoints[rndSpawnPoint].position;
-			var myActor = (GameObject)PhotonNetwork.Instantiate ("PlaneController", spawnPos, Quaternion.identity, 0);
+			var myActor = PhotonNetwork.Instantiate ("PlaneController", spawnPos, Quaternion.identity, 0);
 			Game.instance.gameCamera.target = myActor.GetComponent<PlaneController> ();
 			MyController = myActor.GetComponent<PlaneController> ();
 			Game.instance.ui.SetScreen ("ingame");

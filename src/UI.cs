@@ -145,7 +145,7 @@ public class UI : MonoBehaviour {
 	//slide new window from the left to the center
 	IEnumerator ScreenTransition(GameWindow newWindow) {
 		//Move current window to the right
-		if ((lastWindow != null)) {
+		if (lastWindow != null) {
 			// Only the target anchor changes here; the GameWindow itself moves the window toward
 			// it.
 			lastWindow.current = right;
@@ -154,7 +154,7 @@ public class UI : MonoBehaviour {
 		// The quarter second lets the old window start sliding out before the new one arrives.
 		yield return new WaitForSeconds(0.25f);
 
-		if ((newWindow != null)) {
+		if (newWindow != null) {
 			//Set new window to the center
 			if (newWindow.current != center) {
 				newWindow.transform.position = left.transform.position;
@@ -231,7 +231,7 @@ public class UI : MonoBehaviour {
 			slotActor = Instantiate(Resources.Load("LeaderboardSlot"), Game.instance.ui.transform) as GameObject
 		};
 
-		newSlot.slotActor.transform.position = LbSpots[0].position; ;
+		newSlot.slotActor.transform.position = LbSpots[0].position;
 
 		LeaderboardSlotBehaviour lb = newSlot.slotActor.GetComponent<LeaderboardSlotBehaviour>();
 		lb.slot = newSlot;
@@ -250,7 +250,7 @@ public class UI : MonoBehaviour {
 		//Safety check, but this'll almost always work, unless the plane is spawning in, which shouldn't happen.
 		//Add the amount of kills the player has to the end.
 		if (newSlot.owner.CustomProperties["kills"] != null) {
-			lb.text.text += "(" + ((int)newSlot.owner.CustomProperties["kills"]) + " kills)";
+			lb.text.text += "(" + (int)newSlot.owner.CustomProperties["kills"] + " kills)";
 		}
 		Game.instance.ui.LbSlots.Add(newSlot);
 	}
