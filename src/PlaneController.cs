@@ -487,16 +487,16 @@ public class PlaneController : Photon.PunBehaviour
             {
                 if(photonView.isMine)
                 {
-                    ExitGames.Client.Photon.Hashtable copy = new ExitGames.Client.Photon.Hashtable();
-                    copy.Add("kills", kills);
-                    player.SetCustomProperties(copy);
+                    ExitGames.Client.Photon.Hashtable hashUpdate = new ExitGames.Client.Photon.Hashtable();
+                    hashUpdate.Add("kills", kills);
+                    player.SetCustomProperties(hashUpdate);
                 }
             }
             else
             {
-                ExitGames.Client.Photon.Hashtable copy = new ExitGames.Client.Photon.Hashtable();
-                copy.Add("kills", kills);
-                player.SetCustomProperties(copy);
+                ExitGames.Client.Photon.Hashtable hashUpdate = new ExitGames.Client.Photon.Hashtable();
+                hashUpdate.Add("kills", kills);
+                player.SetCustomProperties(hashUpdate);
             }
         }
     }
